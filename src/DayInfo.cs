@@ -541,13 +541,7 @@ namespace BradeRa
 		{
 			int	i = 0;
 			int	j;
-			// The February entry is overwritten just below, so its starting value has no effect.
-			// Leap years are checked against the year passed in, before it is validated.
 			int	[]	arrayMonthDays = { 31, 29, 31, 30, 31, 30, 31, 31, 30, 31, 30, 31 };
-			if ( DateTime.IsLeapYear ( iSYear ) )
-				arrayMonthDays[1]	= 29;
-			else
-				arrayMonthDays[1]	= 28;
 
 			// Years outside 1901 to 2100 and months outside 1 to 12 fall back to the month shown
 			// now. The day is then clamped to the month's length, so PageUp or PageDown from the
@@ -556,9 +550,12 @@ namespace BradeRa
 				iSYear	= this.iCurrentSYear;
 			if ( iSMonth < 1 || iSMonth > 12 )
 				iSMonth	= this.iCurrentSMonth;
-			// A day of 0 passes this check unchanged. It would place the active cell one before
-			// the 1st.
-			if ( iSDay < 0 )
+			// February's length is taken from the year after the fall-back above.
+			if ( DateTime.IsLeapYear ( iSYear ) )
+				arrayMonthDays[1]	= 29;
+			else
+				arrayMonthDays[1]	= 28;
+			if ( iSDay < 1 )
 				iSDay	= 1;
 			else if ( iSDay > arrayMonthDays[iSMonth - 1] )
 				iSDay	= arrayMonthDays[iSMonth - 1];
