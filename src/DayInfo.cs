@@ -23,9 +23,9 @@ namespace BradeRa
 		public int month;
 		public int day;
 
-		public static readonly string[] weekDayTitles;
-		public static string[,] blankDayText;
-		public static string[,] lunarDayTitleText;
+		public static readonly string[] weekDayTitles = { "日", "一", "二", "三", "四", "五", "六" };
+		public static string[,] blankDayText = new string[7, 7];
+		public static string[,] lunarDayTitleText = new string[7, 7];
 
 		protected int	row;
 		protected int	col;
@@ -259,6 +259,28 @@ namespace BradeRa
 		#endregion
 
 		#region Method
+
+		public void Init( Control ctrl )
+		{
+			this.ctrl		= ctrl;
+			this.windowSize	= ctrl.Size;
+			// The cell size must be known before the first cell is created: the cells' static
+			// font sizes are computed from it once.
+			DayInfoBase.windowSize	= new Size( windowSize.Width / 7, windowSize.Height / 7 );
+
+			days	= new DayInfoBase[7, 7];
+			for ( int i = 0; i < 7; i++ )
+				for ( int j = 0; j < 7; j++ )
+				{
+					if ( i == 0 )
+						days[i, j]	= new WeekTitleInfo();
+					else
+						days[i, j]	= new BlankDayInfo();
+					days[i, j].SetLocation( i, j, i * DayInfoBase.windowSize.Height, j * DayInfoBase.windowSize.Width );
+				}
+
+			Fill42DayCellsWithFocus ( iCurrentSYear, iCurrentSMonth, iCurrentSDay );
+		}
 
 		public void Select( int row, int col )
 		{

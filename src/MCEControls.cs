@@ -270,6 +270,20 @@ namespace BradeRa
     public int activeDilBtnIndexRow; // 当前点击区块的行
     public int activeDilBtnIndexCol; // 当前点击区块的列
 
+    public void Init(Control ctrl)
+    {
+      this.ctrl = ctrl;
+      windowSize = ctrl.Size;
+      BtnToolbarBase.windowSize = new Size(windowSize.Width / 4, windowSize.Height);
+      btns = new BtnToolbarBase[4];
+      for (int i = 0; i < 4; i++)
+      {
+        btns[i] = new BtnToolBar();
+        btns[i].btnValue = (BtnToolbarBase.btnType)i;
+        btns[i].SetLocation(i, 0, i * BtnToolbarBase.windowSize.Width);
+      }
+    }
+
     /// <summary>
     /// Clears the previously selected button before marking the new one. If index equals selected,
     /// the button still ends up Selected because the Selected assignment comes last. Both
