@@ -85,6 +85,7 @@ namespace BradeRa
         lgBrush.InterpolationColors = cBlend;
       }
       e.Graphics.FillRectangle(lgBrush, ClientRectangle);
+      lgBrush.Dispose();
       StringFormat sFormat = new StringFormat();
       switch (TextAlign)
       {
@@ -107,7 +108,10 @@ namespace BradeRa
 
       // Centres one line of text vertically; for a height of 40 and a FontHeight of 16 the text
       // box starts at y = 12.
-      e.Graphics.DrawString(Text, Font, new SolidBrush(ForeColor), new Rectangle(ClientRectangle.X, (ClientRectangle.Height - FontHeight) / 2, ClientRectangle.Width, FontHeight), sFormat);
+      SolidBrush textBrush = new SolidBrush(ForeColor);
+      e.Graphics.DrawString(Text, Font, textBrush, new Rectangle(ClientRectangle.X, (ClientRectangle.Height - FontHeight) / 2, ClientRectangle.Width, FontHeight), sFormat);
+      textBrush.Dispose();
+      sFormat.Dispose();
     }
   }
 
@@ -228,6 +232,7 @@ namespace BradeRa
           gr.DrawString(btnText[index], toolbarFont, Brushes.White, location.X + windowSize.Width / 2, location.Y + (windowSize.Height - toolbarFont.Height) / 2 + 3, sFormat);
           break;
       }
+      sFormat.Dispose();
     }
   }
 

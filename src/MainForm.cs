@@ -814,6 +814,7 @@ namespace BradeRa
 					// After a modal dialog closes, the highlight is put back on whichever list had
 					// focus, since the dialog takes focus away.
 					fh.ShowDialog();
+					fh.Dispose();
           
 					if (this.boolInToolBarList)
 					{
@@ -848,6 +849,7 @@ namespace BradeRa
                 objDayInfoList.Fill42DayCellsWithFocus(w.iSYearNum, w.iSMonthNum, w.iSDayNum);
                 panRight_Paint(null, null);
             }
+            w.Dispose();
 
             if (this.boolInToolBarList)
             {
@@ -986,6 +988,7 @@ namespace BradeRa
                         objDayInfoList.Fill42DayCellsWithFocus(w.iSYearNum, w.iSMonthNum, w.iSDayNum);
                         panRight_Paint(null, null);
                     }
+                    w.Dispose();
 
                     if (this.boolInToolBarList)
                     {
@@ -997,9 +1000,9 @@ namespace BradeRa
                     }
                     break;
                 case 1:
-                    // DateTime.Now is read three times, so a jump made over midnight could mix two
-                    // dates.
-                    this.objDayInfoList.Fill42DayCellsWithFocus(System.DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day);
+                    // DateTime.Now is read once, so a jump made over midnight cannot mix two dates.
+                    DateTime now = System.DateTime.Now;
+                    this.objDayInfoList.Fill42DayCellsWithFocus(now.Year, now.Month, now.Day);
                     boolInToolBarList = false;
                     objDayInfoList.Select(objDayInfoList.activeBtnIndexRow, objDayInfoList.activeBtnIndexCol);
                     panRight_Paint(null, null);
@@ -1011,6 +1014,7 @@ namespace BradeRa
                 case 3:
                     HelpForm fh = new HelpForm();
                     fh.ShowDialog();
+                    fh.Dispose();
           
                     if (this.boolInToolBarList)
                     {
@@ -1196,8 +1200,8 @@ namespace BradeRa
         private void panTop_Paint(object sender, PaintEventArgs e)
         {
             Graphics g;
-            // The default green gradient covers any month outside the switch; each case replaces
-            // it without disposing the earlier brush.
+            // The default green gradient covers any month outside the switch; each case disposes
+            // it before replacing it.
             Brush gbrush = new LinearGradientBrush(new Point(0, 0), new Point(panTop.Width, panTop.Height), Color.FromArgb(255, 153, 204, 0), Color.FromArgb(255, 0, 128, 0));
 
             switch (icurSMonth)
@@ -1205,21 +1209,25 @@ namespace BradeRa
                 case 2: 
                 case 3: 
                 case 4: 
+                    gbrush.Dispose();
                     gbrush = new LinearGradientBrush(new Point(0, 0), new Point(panTop.Width, panTop.Height), Color.FromArgb(255, 153, 204, 0), Color.FromArgb(255, 0, 128, 0));
                     break;
                 case 5:
                 case 6:
                 case 7:
+                    gbrush.Dispose();
                     gbrush = new LinearGradientBrush(new Point(0, 0), new Point(panTop.Width, panTop.Height), Color.FromArgb(255, 204, 204, 255), Color.FromArgb(255, 204, 153, 255));
                     break;
                 case 8:
                 case 9:
                 case 10:
+                    gbrush.Dispose();
                     gbrush = new LinearGradientBrush(new Point(0, 0), new Point(panTop.Width, panTop.Height), Color.FromArgb(255, 255, 204, 0), Color.FromArgb(255, 255, 165, 0));
                     break;
                 case 1: 
                 case 11: 
                 case 12:
+                    gbrush.Dispose();
                     gbrush = new LinearGradientBrush(new Point(0, 0), new Point(panTop.Width, panTop.Height), Color.FromArgb(255, 153, 204, 255), Color.FromArgb(255, 100, 149, 237));
                     break;
             }
