@@ -189,14 +189,14 @@ namespace BradeRa
 		{
 			public readonly Keys KeyCode;
 			public readonly int BtnIndexRow;
-			public readonly int BtnInexCol;
+			public readonly int BtnIndexCol;
 			public readonly string LunarTitle;
 
 			public LeaveDilEnterTBarEventArgs ( Keys keyCode, int btnIndexRow, int btnIndexCol, string lunarTitle )
 			{
 				KeyCode = keyCode;
 				BtnIndexRow = btnIndexRow;
-				BtnInexCol = btnIndexCol;
+				BtnIndexCol = btnIndexCol;
 				LunarTitle = lunarTitle;
 			}
 		}

@@ -893,12 +893,12 @@ namespace BradeRa
 
             //remember before moving away from the 42 day cell list, and highlight the right day when returned.
             this.activeDayListBtnIndexRow = e.BtnIndexRow;
-            this.activeDayListBtnIndexCol = e.BtnInexCol;
+            this.activeDayListBtnIndexCol = e.BtnIndexCol;
 
             //提示toolbar, 因爲在42個日期標籤上的Tab鍵離開事件必然進入到toolbar上:
             //現在可能還不知道進入toolbar的方式, 所以在索引的indicator上做初使化.
             objBtnToolBarList.activeDilBtnIndexRow = e.BtnIndexRow;
-            objBtnToolBarList.activeDilBtnIndexCol = e.BtnInexCol;
+            objBtnToolBarList.activeDilBtnIndexCol = e.BtnIndexCol;
 
             string strDelim = "月";
             Char[] delimiter = strDelim.ToCharArray();
