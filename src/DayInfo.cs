@@ -91,8 +91,8 @@ namespace BradeRa
 		private static float fFontSizeNum120DPI = BlankDayInfo.windowSize.Height / 4.32f;
 		private static float fFontSizeText96DPI = BlankDayInfo.windowSize.Height / 4.84f;
 		private static float fFontSizeNum96DPI = BlankDayInfo.windowSize.Height / 3.46f;
-		private Font	dayNumFont	= new Font (MainForm.GetString("dayListNumFontName").ToString(), fFontSizeNum96DPI, FontStyle.Bold, GraphicsUnit.Pixel, GB2312_CHARSET);
-		private Font	dayLunarTextFont	= new Font (MainForm.GetString("dayListLunarTextFontName").ToString(), fFontSizeText96DPI, FontStyle.Bold, GraphicsUnit.Pixel, GB2312_CHARSET);
+		private Font	dayNumFont	= new Font (MainForm.GetString("dayListNumFontName"), fFontSizeNum96DPI, FontStyle.Bold, GraphicsUnit.Pixel, GB2312_CHARSET);
+		private Font	dayLunarTextFont	= new Font (MainForm.GetString("dayListLunarTextFontName"), fFontSizeText96DPI, FontStyle.Bold, GraphicsUnit.Pixel, GB2312_CHARSET);
 
 		string[] strDayCellTextSplit	= new string[2];
 		StringFormat	strFmt	= new StringFormat();
@@ -141,7 +141,7 @@ namespace BradeRa
 	public class WeekTitleInfo : DayInfoBase
 	{
 		private static float fFontSizeText96DPI = WeekTitleInfo.windowSize.Height / 4.84f;
-		private Font	titleFont = new Font (MainForm.GetString("weekDayFontName").ToString(), fFontSizeText96DPI, FontStyle.Bold, GraphicsUnit.Pixel, GB2312_CHARSET);
+		private Font	titleFont = new Font (MainForm.GetString("weekDayFontName"), fFontSizeText96DPI, FontStyle.Bold, GraphicsUnit.Pixel, GB2312_CHARSET);
 		private StringFormat	strFmt	= new StringFormat();
 
 		public WeekTitleInfo()
@@ -602,10 +602,8 @@ namespace BradeRa
 			}
 
 			DateTime dt = new DateTime ( iSYear, iSMonth, 1 );
-			int	wdayFirstDayOfSMonth	= 0;
-			// The "d" format yields the weekday as a number, Sunday being 0. That number is the
-			// column of the 1st in the grid.
-			wdayFirstDayOfSMonth	= Convert.ToInt32( Convert.ToInt32 ( Enum.Format( typeof( DayOfWeek ), dt.DayOfWeek, "d" ) ) );
+			// The weekday as a number, Sunday being 0, is the column of the 1st in the grid.
+			int	wdayFirstDayOfSMonth	= (int)dt.DayOfWeek;
 			
 			i	= wdayFirstDayOfSMonth;
 			// Row 0 holds the week titles, so the month's days start at row 1. The column is the

@@ -204,8 +204,8 @@ namespace BradeRa
 
   public class BtnToolBar : BtnToolbarBase
   {
-    private Font toolbarFont = new Font(MainForm.GetString("toolBarFontName").ToString(), (int.Parse(MainForm.GetString("toolBarFontSize"))), FontStyle.Bold, GraphicsUnit.Point);
-    private Font toolbarChsFont = new Font(MainForm.GetString("toolBarChsFontName").ToString(), (int.Parse(MainForm.GetString("toolBarChsFontSize"))), FontStyle.Bold, GraphicsUnit.Point, GB2312_CHARSET);
+    private Font toolbarFont = new Font(MainForm.GetString("toolBarFontName"), int.Parse(MainForm.GetString("toolBarFontSize")), FontStyle.Bold, GraphicsUnit.Point);
+    private Font toolbarChsFont = new Font(MainForm.GetString("toolBarChsFontName"), int.Parse(MainForm.GetString("toolBarChsFontSize")), FontStyle.Bold, GraphicsUnit.Point, GB2312_CHARSET);
     public BtnToolBar()
     {
       state = btnState.Normal;

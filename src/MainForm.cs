@@ -587,7 +587,7 @@ namespace BradeRa
                 Int32 lparam = (Int32)(long)m.LParam;
                 // The high word of lParam holds the app command in its low 12 bits; the top 4 bits
                 // carry the input device and are masked off.
-                Int32 dwCmd = (Int32)(lparam >> 16 & 0x0FFF);
+                Int32 dwCmd = lparam >> 16 & 0x0FFF;
                 PressedButton = MapCmdToButton(dwCmd);
 
                 switch (PressedButton)
@@ -1061,19 +1061,19 @@ namespace BradeRa
             lblSYear.Size = new Size(iWidth / 5, iHeight / 6 / 2);
             lblSYear.Location = new Point(iWidth / 400, iHeight / 6 / 3);
             // Font sizes are in pixels and scale with height; at 1080 the year label uses 90 px.
-            lblSYear.Font = new Font(GetString("lblSYearFontName").ToString(), (float)(iHeight / 12.0), FontStyle.Bold | FontStyle.Italic, GraphicsUnit.Pixel );
+            lblSYear.Font = new Font(GetString("lblSYearFontName"), (float)(iHeight / 12.0), FontStyle.Bold | FontStyle.Italic, GraphicsUnit.Pixel );
                 
             lblSMonth.Size = new Size(iWidth * 2 / 13, iHeight / 4 / 2);
             lblSMonth.Location = new Point(iWidth * 2 / 10, iHeight / 6 / 4);
-            lblSMonth.Font = new Font(GetString("lblSMonthFontName").ToString(), (float)(iHeight / 8.0), FontStyle.Bold, GraphicsUnit.Pixel );
+            lblSMonth.Font = new Font(GetString("lblSMonthFontName"), (float)(iHeight / 8.0), FontStyle.Bold, GraphicsUnit.Pixel );
               
             lblLunarTitle.Size = new Size(iWidth * 3 / 4, iHeight / 6 / 3);
             lblLunarTitle.Location = new Point(iWidth * 7 / 20, iHeight / 6 / 2);
-            lblLunarTitle.Font = new Font(GetString("lblLunarTitleFontName").ToString(), (float)(iHeight / 30.0), FontStyle.Bold, GraphicsUnit.Pixel );
+            lblLunarTitle.Font = new Font(GetString("lblLunarTitleFontName"), (float)(iHeight / 30.0), FontStyle.Bold, GraphicsUnit.Pixel );
             
             lblClock.Size = new Size(iWidth / 7, iHeight / 5 / 2);
             lblClock.Location = new Point(iWidth * 49 / 56, iHeight / 8 / 2);
-            lblClock.Font = new Font(GetString("lblClockFontName").ToString(), (float)(iHeight / 30.0), FontStyle.Regular, GraphicsUnit.Pixel );
+            lblClock.Font = new Font(GetString("lblClockFontName"), (float)(iHeight / 30.0), FontStyle.Regular, GraphicsUnit.Pixel );
             lblClock.Text = System.DateTime.Now.ToString("t");
 
             lblEvalCopy.Size = new Size(iWidth / 10, iHeight / 20);
