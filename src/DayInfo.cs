@@ -448,7 +448,7 @@ namespace BradeRa
 			// day. Year 1900 wraps round to 2100.
 			if (this.activeBtnIndexCol == this.firstActiveBtnIndexCol &&  this.activeBtnIndexRow == this.firstActiveBtnIndexRow )
 			{
-				int iCS_Year	= iSY, iCS_Month = iSM, iCS_Day = iSD;
+				int iCS_Year	= iSY, iCS_Month = iSM;
 				if (iCS_Month == 1)
 				{
 					iCS_Month	= 12;
@@ -489,7 +489,7 @@ namespace BradeRa
 			// Going right from the last day moves to the next month and lands on its 1st.
 			if (this.activeBtnIndexCol == this.lastActiveBtnIndexCol &&  this.activeBtnIndexRow == this.lastActiveBtnIndexRow )
 			{
-				int iCS_Year	= iSY, iCS_Month = iSM, iCS_Day = iSD;
+				int iCS_Year	= iSY, iCS_Month = iSM;
 				if (iCS_Month == 12)
 				{
 					iCS_Year++;
@@ -620,8 +620,7 @@ namespace BradeRa
 				this.chsLunCalArray[j]	= new ChsLunisolarCalendar ();
 				this.chsLunCalArray[j].DoConvertSolarToLunar( iSYear, iSMonth, j );
 
-				string	text4SDay	=	null;
-				text4SDay = this.chsLunCalArray[j].LunarDayName;
+				string	text4SDay	= this.chsLunCalArray[j].LunarDayName;
 				// Later checks override earlier ones. A holiday name beats a solar term, which
 				// beats the lunar month name on the first lunar day, which beats the plain lunar
 				// day name.

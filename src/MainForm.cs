@@ -746,7 +746,6 @@ namespace BradeRa
                 case Keys.D9:
                 case Keys.NumPad9:
 
-                    int month = objDayInfoList.iCurrentSMonth;
                     //如果不用timerIdle, 就必須用timerSinc去鎖定時間.
                     //鎖定時間是為了, 每一次輸入都需要一定時間, 超過這個時間仍未等到下一個輸入,
                     //則認為輸入時段結束.
@@ -775,7 +774,7 @@ namespace BradeRa
                         lblSYear.Text = iYearInput.ToString();
                         // The month and day shown stay as they are; only the year comes from the
                         // typed number.
-                        this.objDayInfoList.Fill42DayCellsWithFocus(iYearInput, month, objDayInfoList.iCurrentSDay);
+                        this.objDayInfoList.Fill42DayCellsWithFocus(iYearInput, objDayInfoList.iCurrentSMonth, objDayInfoList.iCurrentSDay);
 
                         // Typing a year pulls focus back into the day grid, so a highlighted
                         // toolbar button is cleared first.
@@ -876,8 +875,7 @@ namespace BradeRa
         /// <param name="dil"></param>
         public void UnRegLeaveDilEnterTBarEvent(DayInfoList dil)
         {
-            DayInfoList.LeaveDilEnterTBarEventHandler evh = new DayInfoList.LeaveDilEnterTBarEventHandler(dil_LeaveDilEnterTBar);
-            dil.LeaveDilEnterTBar -= evh;
+            dil.LeaveDilEnterTBar -= new DayInfoList.LeaveDilEnterTBarEventHandler(dil_LeaveDilEnterTBar);
         }
 
         /// <summary>
@@ -918,8 +916,7 @@ namespace BradeRa
 
 		public void UnRegBtnSelectEvent(DayInfoList dil)
 		{
-			DayInfoList.BtnSelectEventHandler evh = new DayInfoList.BtnSelectEventHandler(dil_BtnSelect); 
-			dil.BtnSelect -= evh;
+			dil.BtnSelect -= new DayInfoList.BtnSelectEventHandler(dil_BtnSelect);
 		}
 
 		private void dil_BtnSelect(object sender, DayInfoList.BtnSelectEventArgs e)
@@ -951,8 +948,7 @@ namespace BradeRa
 
         public void UnRegToolBarSelectEvent(BtnToolBarList tbarl)
         {
-            BtnToolBarList.ToolBarSelectEventHandler evh = new BtnToolBarList.ToolBarSelectEventHandler(tbarl_ToolBarSelect);
-            tbarl.ToolBarSelect -= evh;
+            tbarl.ToolBarSelect -= new BtnToolBarList.ToolBarSelectEventHandler(tbarl_ToolBarSelect);
         }
 
         /// <summary>
@@ -979,8 +975,7 @@ namespace BradeRa
                     LookupForm w = new LookupForm();
                     w.ShowDialog();
 
-                    bool boolCancelled = w.boolCancelled;
-                    if (boolCancelled == false)
+                    if (w.boolCancelled == false)
                     {
                         //日期快速定位
                         boolInToolBarList = false;
