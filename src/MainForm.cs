@@ -134,50 +134,50 @@ namespace BradeRa
         {
             Buttons obtns = Buttons.NotDefined;
 
-            // The command is shifted by 256 before matching, so case 257 is command 1 and case 308
-            // is command 52.
-            switch (cmd + 256)
+            // The command is shifted by AppCmdOffset before matching, so Back (command 1) is 257
+            // and ChanDown (command 52) is 308.
+            switch (cmd + (int)Buttons.AppCmdOffset)
             {
-                case 257:
+                case (int)Buttons.Back:
                     obtns = Buttons.Back;
                     break;
-                case 264:
+                case (int)Buttons.Mute:
                     obtns = Buttons.Mute;
                     break;
-                case 265:
+                case (int)Buttons.VolDown:
                     obtns = Buttons.VolDown;
                     break;
-                case 266:
+                case (int)Buttons.VolUp:
                     obtns = Buttons.VolUp;
                     break;
-                case 267:
+                case (int)Buttons.Skip:
                     obtns = Buttons.Skip;
                     break;
-                case 268:
+                case (int)Buttons.Replay:
                     obtns = Buttons.Replay;
                     break;
-                case 269:
+                case (int)Buttons.Stop:
                     obtns = Buttons.Stop;
                     break;
-                case 302:
+                case (int)Buttons.Play:
                     obtns = Buttons.Play;
                     break;
-                case 303:
+                case (int)Buttons.Pause:
                     obtns = Buttons.Pause;
                     break;
-                case 304:
+                case (int)Buttons.Record:
                     obtns = Buttons.Record;
                     break;
-                case 305:
+                case (int)Buttons.Forward:
                     obtns = Buttons.Forward;
                     break;
-                case 306:
+                case (int)Buttons.Rewind:
                     obtns = Buttons.Rewind;
                     break;
-                case 307:
+                case (int)Buttons.ChanUp:
                     obtns = Buttons.ChanUp;
                     break;
-                case 308:
+                case (int)Buttons.ChanDown:
                     obtns = Buttons.ChanDown;
                     break;
                 default:
@@ -759,17 +759,17 @@ namespace BradeRa
                     {
                         // D0-D9 have key values 48-57 and NumPad0-NumPad9 have 96-105, so the
                         // offset differs; typing 2, 0, 2, 4 builds 2, 20, 202, 2024.
-                        iYearInput = iYearInput * 10 + e.KeyValue - 48;
+                        iYearInput = iYearInput * 10 + e.KeyValue - (int)Keys.D0;
                     }
                     else
                     {
-                        iYearInput = iYearInput * 10 + e.KeyValue - 96;
+                        iYearInput = iYearInput * 10 + e.KeyValue - (int)Keys.NumPad0;
                     }
 
                     lblSYear.Text = iYearInput.ToString();
 
                     //必須使事件全部響應選項有效, 事件才能夠加在認定的標籤上, 不然空指針異常.
-                    if (iYearInput > 1900 && iYearInput < 2101)
+                    if (iYearInput > DayInfoList.MIN_GREGORIAN_YEAR && iYearInput <= DayInfoList.MAX_GREGORIAN_YEAR)
                     {
                         lblSYear.Text = iYearInput.ToString();
                         // The month and day shown stay as they are; only the year comes from the
@@ -971,7 +971,7 @@ namespace BradeRa
             // does nothing.
             switch (btnIndex)
             {
-                case 0:
+                case (int)BtnToolbarBase.btnType.Lookup:
                     LookupForm w = new LookupForm();
                     w.ShowDialog();
 
@@ -994,7 +994,7 @@ namespace BradeRa
                         objDayInfoList.Select(objDayInfoList.activeBtnIndexRow, objDayInfoList.activeBtnIndexCol);
                     }
                     break;
-                case 1:
+                case (int)BtnToolbarBase.btnType.Today:
                     // DateTime.Now is read once, so a jump made over midnight cannot mix two dates.
                     DateTime now = System.DateTime.Now;
                     this.objDayInfoList.Fill42DayCellsWithFocus(now.Year, now.Month, now.Day);
@@ -1003,10 +1003,10 @@ namespace BradeRa
                     panRight_Paint(null, null);
 
                     break;
-                case 2:
+                case (int)BtnToolbarBase.btnType.Close:
                     this.Close();
                     break;
-                case 3:
+                case (int)BtnToolbarBase.btnType.Help:
                     HelpForm fh = new HelpForm();
                     fh.ShowDialog();
                     fh.Dispose();
